@@ -241,11 +241,13 @@ namespace telmeren.Drawing
     }
 
     /// <summary>
-    /// Acts only while focused. A press over empty space sets the selection to null, and the event
-    /// is raised even if the selection did not change.
+    /// Acts only while focused; the press takes the focus, as a UserControl does on Windows and
+    /// Mono's does not. A press over empty space sets the selection to null, and the event is
+    /// raised even if the selection did not change.
     /// </summary>
     protected override void OnMouseDown(MouseEventArgs e) {
       base.OnMouseDown(e);
+      Focus();
       if (this.Focused) {
         _mousePos = new PointF(e.X, e.Y);
         _selectedIndex = GetHoveredPair();

@@ -467,6 +467,7 @@ namespace telmeren.Drawing
             // 
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
             this.DoubleBuffered = true;
+            this.ContextMenuStrip = this.contextMenuStrip1;
             this.Name = "Threshold";
             this.Size = new System.Drawing.Size(138, 29);
             this.MouseClick += new System.Windows.Forms.MouseEventHandler(this.Threshold_MouseClick);

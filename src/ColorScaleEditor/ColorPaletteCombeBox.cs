@@ -30,8 +30,8 @@ namespace telmeren.Drawing.ColorScaleEditor
     private void comboColorPalettes_DrawItem(object sender, DrawItemEventArgs e) {
       Graphics g = e.Graphics;
       Rectangle r = e.Bounds;
-      if (SelectedItem != null) {
-        var palette = (ColorPalette)SelectedItem;
+      if (e.Index >= 0) {
+        var palette = (ColorPalette)Items[e.Index];
 
         // The two black colours are replaced by InterpolationColors, and angle 0 runs left to
         // right. The brush spans ClientRectangle, not the item bounds.
@@ -71,6 +71,8 @@ namespace telmeren.Drawing.ColorScaleEditor
 
     private void InitializeComponent() {
       this.components = new System.ComponentModel.Container();
+      this.DrawMode = System.Windows.Forms.DrawMode.OwnerDrawFixed;
+      this.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
     }
 
     #endregion

@@ -99,6 +99,14 @@ namespace telmeren.Drawing.ColorScaleEditor
       }
     }
 
+    /// <summary>
+    /// The clicked panel's palette becomes the selected one.
+    /// </summary>
+    private void Panel_Click(object sender, EventArgs e) {
+      SetSelectedPalette(((ColorPalettePanel)sender).ColorPalette);
+      SelectedIndexChangedMethod();
+    }
+
     #endregion Private
 
     #region IDisposable

@@ -322,6 +322,16 @@ namespace telmeren.Drawing.ColorScaleEditor
 			}
 		}
 
+		/// <summary>
+		/// The picked palette is a shared preset, so the scale gets a copy of it.
+		/// </summary>
+		private void ColorPaletteList_SelectedIndexChanged(object sender, EventArgs e)
+		{
+			ColorScale.ColorMap = new ColorPalette(colorPaletteList1.GetSelectedPalette());
+			colorPalettePanel1.ColorPalette = ColorScale.ColorMap;
+			colorPaletteList1.Hide();
+		}
+
 		private void ColorScaleEditor_Click(object sender, EventArgs e)
 		{
 			if (colorPaletteList1.Visible)
