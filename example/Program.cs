@@ -15,9 +15,9 @@ namespace Example
         private static void Main()
         {
             ColorScale scale = ColorScale.Default;
-            Form form = new Form { Text = "telmeren.Drawing", ClientSize = new Size(200, 420) };
+            Form form = new Form { Text = "telmeren.Drawing", ClientSize = new Size(210, 420) };
             form.Controls.Add(new ColorScaleControl(scale) { Location = new Point(20, 10), Size = new Size(60, 400) });
-            form.Controls.Add(new ColorScaleControl2(scale) { Location = new Point(110, 10), Size = new Size(70, 400) });
+            form.Controls.Add(new ColorScaleControl2(scale) { Location = new Point(100, 10), Size = new Size(90, 400) });
             Application.Run(form);
         }
     }

@@ -75,66 +75,31 @@ namespace telmeren.Drawing
         public double MinValue
         {
             get { return minValue; }
-            set
-            {
-                if (minValue != value)
-                {
-                    minValue = value;
-                    Raise(MinMaxValuesChanged);
-                }
-            }
+            set { Set(ref minValue, value, MinMaxValuesChanged); }
         }
 
         public double MaxValue
         {
             get { return maxValue; }
-            set
-            {
-                if (maxValue != value)
-                {
-                    maxValue = value;
-                    Raise(MinMaxValuesChanged);
-                }
-            }
+            set { Set(ref maxValue, value, MinMaxValuesChanged); }
         }
 
         public double ThresholdLower
         {
             get { return thresholdLower; }
-            set
-            {
-                if (thresholdLower != value)
-                {
-                    thresholdLower = value;
-                    Raise(ThresholdValuesChanged);
-                }
-            }
+            set { Set(ref thresholdLower, value, ThresholdValuesChanged); }
         }
 
         public double ThresholdUpper
         {
             get { return thresholdUpper; }
-            set
-            {
-                if (thresholdUpper != value)
-                {
-                    thresholdUpper = value;
-                    Raise(ThresholdValuesChanged);
-                }
-            }
+            set { Set(ref thresholdUpper, value, ThresholdValuesChanged); }
         }
 
         public bool UseThresholds
         {
             get { return useThresholds; }
-            set
-            {
-                if (useThresholds != value)
-                {
-                    useThresholds = value;
-                    Raise(UseThresholdChekcedChanged);
-                }
-            }
+            set { Set(ref useThresholds, value, UseThresholdChekcedChanged); }
         }
 
         public ColorPalette ColorMap
@@ -165,6 +130,18 @@ namespace telmeren.Drawing
         private void ColorMap_ValuesChanged(object sender, EventArgs e)
         {
             Raise(ColorMapValuesChanged);
+        }
+
+        /// <summary>
+        /// Stores a setting and raises its event on a real change only.
+        /// </summary>
+        private void Set<T>(ref T field, T value, ChangedEventHandler handler)
+        {
+            if (!EqualityComparer<T>.Default.Equals(field, value))
+            {
+                field = value;
+                Raise(handler);
+            }
         }
 
         private void Raise(ChangedEventHandler handler)
