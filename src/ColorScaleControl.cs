@@ -714,12 +714,17 @@ public class ColorScaleControl : UserControl
 
     private void ColorModesMenuItem_Click(object sender, EventArgs e)
     {
-        // The editor works on mColorScale in place. On Cancel the snapshot is copied back and
-        // OnChanged tells listeners.
+        // The editor works on mColorScale in place. It is disposed as soon as it closes, so it
+        // stops following the scale. On Cancel the snapshot is copied back and OnChanged tells
+        // listeners.
         ColorScale back = new ColorScale(mColorScale);
+        DialogResult result;
+        using (ColorScaleEditor.ColorScaleEditor editor = new ColorScaleEditor.ColorScaleEditor(mColorScale))
+        {
+            result = editor.ShowDialog(this);
+        }
 
-        if (new ColorScaleEditor.ColorScaleEditor(mColorScale).ShowDialog(this)
-            == DialogResult.Cancel)
+        if (result == DialogResult.Cancel)
         {
             mColorScale.CopyFrom(back);
             mColorScale.OnChanged();

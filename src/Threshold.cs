@@ -232,9 +232,9 @@ namespace telmeren.Drawing
         public ThresholdType Type
         {
             get { return type; }
-            // Changing the type leaves Value as it is. It only affects Text and how later limit
-            // changes are applied.
-            set { type = value; }
+            // Changing the type leaves Value as it is. It affects Text, so the icon is repainted,
+            // and how later limit changes are applied.
+            set { type = value; Invalidate(); }
         }
         #endregion
 

@@ -112,6 +112,11 @@ public class ColorScaleEditorTests
         Assert.Equal(50m, node.Value);
         node.Value = 125;
         Assert.Equal(75, green.Value);
+        // A range change leaves the stop at its place in the range; the box shows its new value.
+        Ui.Find<NumericUpDown>(editor, "numMax").Value = 100;
+        Assert.Equal(75, green.Value);
+        Assert.Equal(50m, node.Value);
+        Ui.Find<NumericUpDown>(editor, "numMax").Value = 200;
 
         ClickAndAnswerOk(Ui.Find<Panel>(editor, "panelNodeColor"));
         Assert.Equal(Color.Black.ToArgb(), green.Color.ToArgb());

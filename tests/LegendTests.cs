@@ -28,6 +28,11 @@ public class LegendTests
         return legend.Controls.OfType<Threshold>().OrderBy(t => t.Top).ToArray();
     }
 
+    private static ContextMenuStrip Menu(ColorScaleControl legend)
+    {
+        return (ContextMenuStrip)typeof(ColorScaleControl).GetField("ColorScaleEditMenu", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(legend);
+    }
+
     [Fact]
     public void DrawsMaxBlockGradientAndMinBlockWithContrastingLabels()
     {
@@ -111,7 +116,7 @@ public class LegendTests
     {
         ColorScale scale = ColorScale.Default;
         ColorScaleControl legend = Shown(scale);
-        var menu = (ContextMenuStrip)typeof(ColorScaleControl).GetField("ColorScaleEditMenu", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(legend);
+        ContextMenuStrip menu = Menu(legend);
 
         Ui.Send(legend, "OnMouseClick", Ui.Mouse(MouseButtons.Right, 30, 90));
         Assert.True(menu.Visible);
@@ -138,6 +143,42 @@ public class LegendTests
         Assert.Same(scale, edited);
         Assert.Equal(50, during);
         Assert.Equal(100, scale.MaxValue);
+    }
+
+    [Fact]
+    public void AClosedEditorNoLongerChangesTheScale()
+    {
+        ColorScale scale = ColorScale.Default;
+        ColorScaleControl legend = Shown(scale);
+        NumericUpDown box = Box(legend);
+        Threshold lower = Markers(legend)[1];
+        ColorValuePair green = scale.ColorMap.ColorValueList[1];
+        void Enter(decimal value)
+        {
+            box.Value = value;
+            Ui.Send(box, "OnKeyDown", new KeyEventArgs(Keys.Enter));
+        }
+
+        Ui.WhenShown<ColorScaleEditor>(editor =>
+        {
+            var stops = Ui.Find<ColorScaleControl2>(editor, "colorScaleControl");
+            Ui.Send(stops, "OnMouseMove", Ui.Mouse(MouseButtons.None, 5, Ui.StopY(stops, scale, 50)));
+            Ui.Send(stops, "OnMouseDown", Ui.Mouse(MouseButtons.Left, 5, Ui.StopY(stops, scale, 50)));
+            Ui.Find<Button>(editor, "button1").PerformClick();
+        });
+        Ui.Send(legend, "OnMouseClick", Ui.Mouse(MouseButtons.Right, 30, 90));
+        Menu(legend).Items[1].PerformClick();
+
+        Ui.Send(legend, "OnMouseDoubleClick", Ui.Mouse(MouseButtons.Left, 30, 40, 2));
+        Enter(30);
+        Assert.Equal(50, green.Value);
+        Ui.Send(legend, "OnMouseDoubleClick", Ui.Mouse(MouseButtons.Left, 30, 40, 2));
+        Enter(250);
+        Ui.Send(lower, "OnDoubleClick", EventArgs.Empty);
+        Enter(150);
+        Ui.Send(legend, "OnMouseDoubleClick", Ui.Mouse(MouseButtons.Left, 30, 150, 2));
+        Enter(10);
+        Assert.Equal(new[] { 10.0, 250, 150 }, new[] { scale.MinValue, scale.MaxValue, scale.ThresholdLower });
     }
 
     [Fact]

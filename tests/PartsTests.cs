@@ -32,8 +32,11 @@ public class PartsTests
         Ui.Send(marker, "OnMouseMove", Ui.Mouse(MouseButtons.Left, 10, 30));
         Assert.Equal(120, marker.Top);
 
+        bool repainted = false;
+        marker.Invalidated += (s, e) => repainted = true;
         ((ToolStripComboBox)menu.Items[1]).SelectedItem = "Relative";
         Assert.Equal(ThresholdType.Relative, marker.Type);
+        Assert.True(repainted);
         Assert.Equal(40.0.ToString("F") + "%", marker.Text);
         // Relative keeps its percentage when the colour range changes.
         marker.ColorUpperValue = 100;

@@ -130,8 +130,16 @@ namespace telmeren.Drawing.ColorScaleEditor
 		private void ColorScale_MinMaxValuesChanged(object sender, EventArgs e)
 		{
 			if (loading) { return; }
+			// Stops are kept in percent of the range, so the box's clamp must not move the selected
+			// one; it shows the stop's value in the new range instead.
+			loading = true;
 			valueOfNode.Minimum = (decimal)this.ColorScale.MinValue;
 			valueOfNode.Maximum = (decimal)this.ColorScale.MaxValue;
+			if (colorScaleControl.GetSelectedPair() != null)
+			{
+				valueOfNode.Value = (decimal)ColorScale.GetUserValue(colorScaleControl.GetSelectedPair().Value);
+			}
+			loading = false;
 
 			numThresholdMax.Maximum = (decimal)this.ColorScale.MaxValue;
 
@@ -346,6 +354,14 @@ namespace telmeren.Drawing.ColorScaleEditor
 		/// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
 		protected override void Dispose(bool disposing)
 		{
+			// A disposed editor no longer follows the scale, nor writes its boxes back into it.
+			if (disposing)
+			{
+				ColorScale.ColorMapValuesChanged -= ColorScale_ColorMapValuesChanged;
+				ColorScale.MinMaxValuesChanged -= ColorScale_MinMaxValuesChanged;
+				ColorScale.ThresholdValuesChanged -= ColorScale_ThresholdValuesChanged;
+				colorScaleControl.SetColorScale(null);
+			}
 			if (disposing && (components != null))
 			{
 				components.Dispose();
