@@ -591,9 +591,10 @@ public class ColorScaleControl : UserControl
                     + colorScaleTop
                     - mThresholdLower.Height / 2);
 
-        // Marker visibility always follows the scale's UseThresholds.
+        // Marker visibility and the menu tick always follow the scale's UseThresholds.
         mThresholdLower.Visible = mColorScale.UseThresholds;
         mThresholdUpper.Visible = mColorScale.UseThresholds;
+        UseThresholdsMenuItem.Checked = mColorScale.UseThresholds;
     }
 
     private void setColorScaleValues()
@@ -706,8 +707,7 @@ public class ColorScaleControl : UserControl
     private void UseThresholdsMenuItem_Click(object sender, EventArgs e)
     {
         UseThresholdsMenuItem.Checked = !UseThresholdsMenuItem.Checked;
-        // The menu check state is the source for UseThresholds. Toggling flips it and pushes it to
-        // the scale.
+        // The tick follows the scale's UseThresholds, so flipping it flips the scale's value.
         mColorScale.UseThresholds = UseThresholdsMenuItem.Checked;
         Refresh();
     }

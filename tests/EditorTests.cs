@@ -117,6 +117,10 @@ public class ColorScaleEditorTests
         Assert.Equal(75, green.Value);
         Assert.Equal(50m, node.Value);
         Ui.Find<NumericUpDown>(editor, "numMax").Value = 200;
+        // The threshold boxes take the new range's inner bounds too.
+        Ui.Find<NumericUpDown>(editor, "numThresholdMin").Value = 150;
+        Ui.Find<NumericUpDown>(editor, "numThresholdMax").Value = -20;
+        Assert.Equal(new[] { 150.0, -20 }, new[] { scale.ThresholdLower, scale.ThresholdUpper });
 
         ClickAndAnswerOk(Ui.Find<Panel>(editor, "panelNodeColor"));
         Assert.Equal(Color.Black.ToArgb(), green.Color.ToArgb());

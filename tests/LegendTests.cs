@@ -128,6 +128,13 @@ public class LegendTests
         Application.DoEvents();
         Assert.True(scale.UseThresholds);
         Assert.All(Markers(legend), t => Assert.True(t.Visible));
+        // The tick follows the scale, so one click turns thresholds back on.
+        scale.UseThresholds = false;
+        Application.DoEvents();
+        Assert.False(((ToolStripMenuItem)menu.Items[0]).Checked);
+        menu.Items[0].PerformClick();
+        Application.DoEvents();
+        Assert.True(scale.UseThresholds);
 
         ColorScale edited = null;
         double during = 0;

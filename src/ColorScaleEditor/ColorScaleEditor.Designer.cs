@@ -142,8 +142,10 @@ namespace telmeren.Drawing.ColorScaleEditor
 			loading = false;
 
 			numThresholdMax.Maximum = (decimal)this.ColorScale.MaxValue;
+			numThresholdMax.Minimum = (decimal)this.ColorScale.MinValue;
 
 			numThresholdMin.Minimum = (decimal)this.ColorScale.MinValue;
+			numThresholdMin.Maximum = (decimal)this.ColorScale.MaxValue;
 			numThresholdMin.Value = (decimal)Math.Max(this.ColorScale.MinValue, this.ColorScale.ThresholdLower);
 
 			numThresholdMax.Value = (decimal)Math.Min(this.ColorScale.MaxValue, this.ColorScale.ThresholdUpper);
