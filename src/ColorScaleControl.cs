@@ -368,10 +368,12 @@ public class ColorScaleControl : UserControl
         base.OnMouseClick(e);
 
         // A click on the control while the editor is open commits the edit, the same way Enter or
-        // losing focus does.
+        // losing focus does. Hiding a focused editor can raise Leave, which must not commit too.
         if (TernaryToolStripComboBox.Visible)
         {
+            TernaryToolStripComboBox.Leave -= ternaryCombobox_LostFocus;
             TernaryToolStripComboBox.Hide();
+            TernaryToolStripComboBox.Leave += ternaryCombobox_LostFocus;
 
             if (TernaryToolStripComboBox.Tag == null)
             {
@@ -416,19 +418,25 @@ public class ColorScaleControl : UserControl
     {
         base.OnMouseDoubleClick(e);
 
+        if (ColorScale == null)
+        {
+            return;
+        }
+
         TernaryToolStripComboBox.Show();
         TernaryToolStripComboBox.Focus();
 
         // A double-click in the lower half edits MinValue, in the upper half MaxValue. Each edit
-        // is kept at least 0.1 away from the other end. Minimum and Maximum are set before Value,
-        // because NumericUpDown throws ArgumentOutOfRangeException for a Value outside them.
+        // is kept at least 0.1 away from the other end, and its outer bound is -1000 or 1000,
+        // widened to the current value. Minimum and Maximum are set before Value, because
+        // NumericUpDown throws ArgumentOutOfRangeException for a Value outside them.
         if (e.Y > Height / 2)
         {
             TernaryToolStripComboBox.Top =
                 Height - TernaryToolStripComboBox.Height;
 
             TernaryToolStripComboBox.Minimum =
-                (decimal)(-1000);
+                (decimal)Math.Min(-1000, ColorScale.MinValue);
             TernaryToolStripComboBox.Maximum =
                 (decimal)(ColorScale.MaxValue - 0.1);
 
@@ -445,7 +453,7 @@ public class ColorScaleControl : UserControl
 
             TernaryToolStripComboBox.Minimum =
                 (decimal)(ColorScale.MinValue + 0.1);
-            TernaryToolStripComboBox.Maximum = (decimal)1000;
+            TernaryToolStripComboBox.Maximum = (decimal)Math.Max(1000, ColorScale.MaxValue);
 
             TernaryToolStripComboBox.Value =
                 (decimal)ColorScale.MaxValue;
@@ -505,7 +513,7 @@ public class ColorScaleControl : UserControl
             return;
         }
 
-        Graphics g = CreateGraphics();
+        using Graphics g = CreateGraphics();
         minValueSize = g.MeasureString(ColorScale.MinValue.ToString("R"), Font);
         maxValueSize = g.MeasureString(ColorScale.MaxValue.ToString("R"), Font);
 
@@ -539,10 +547,10 @@ public class ColorScaleControl : UserControl
             sender as Threshold;
 
         TernaryToolStripComboBox.Show();
-        // Threshold edits allow -1000..1000 whatever the scale range is. Relative markers are
-        // edited as Percentage, others as Value.
-        TernaryToolStripComboBox.Minimum = (decimal)(-1000);
-        TernaryToolStripComboBox.Maximum = (decimal)(1000);
+        // Threshold edits allow -1000..1000, widened to the marker's own range so that its Value
+        // fits. Relative markers are edited as Percentage, others as Value.
+        TernaryToolStripComboBox.Minimum = (decimal)Math.Min(-1000, t.MinValue);
+        TernaryToolStripComboBox.Maximum = (decimal)Math.Max(1000, t.MaxValue);
 
         switch (t.Type)
         {
@@ -572,6 +580,11 @@ public class ColorScaleControl : UserControl
 
     private void reloadColorScaleValues()
     {
+        if (ColorScale == null)
+        {
+            return;
+        }
+
         // The marker centre sits at (max - value) / (max - min) of the gradient height, below the
         // top block and margin. For example, with max 100, min 0, value 75, height 100, block 18,
         // top 5 and marker height 16: 25 + 18 + 5 - 8 = 40.
@@ -600,7 +613,7 @@ public class ColorScaleControl : UserControl
     private void setColorScaleValues()
     {
         // Same layout as the Resize handler, but it leaves the marker width alone.
-        Graphics g = CreateGraphics();
+        using Graphics g = CreateGraphics();
         minValueSize = g.MeasureString(ColorScale.MinValue.ToString("R"), Font);
         maxValueSize = g.MeasureString(ColorScale.MaxValue.ToString("R"), Font);
 
@@ -616,6 +629,12 @@ public class ColorScaleControl : UserControl
 
     private void ternaryCombobox_LostFocus(object sender, EventArgs e)
     {
+        // A hidden editor was committed already; it can still hold the focus and leave it later.
+        if (!TernaryToolStripComboBox.Visible)
+        {
+            return;
+        }
+
         TernaryToolStripComboBox.Hide();
 
         if (TernaryToolStripComboBox.Tag == null)
@@ -654,9 +673,13 @@ public class ColorScaleControl : UserControl
 
     private void TernaryToolStrip_KeyDown(object sender, KeyEventArgs e)
     {
-        if (e.KeyCode == Keys.Enter)
+        // A hidden editor was committed already, though under Mono it keeps the keyboard focus.
+        if (e.KeyCode == Keys.Enter && TernaryToolStripComboBox.Visible)
         {
+            // Hiding the focused editor can raise Leave, which must not commit too.
+            TernaryToolStripComboBox.Leave -= ternaryCombobox_LostFocus;
             TernaryToolStripComboBox.Hide();
+            TernaryToolStripComboBox.Leave += ternaryCombobox_LostFocus;
 
             if (TernaryToolStripComboBox.Tag == null)
             {
@@ -763,6 +786,12 @@ public class ColorScaleControl : UserControl
 
     protected override void Dispose(bool disposing)
     {
+        // The scale may outlive this control: detach from it, so its later changes neither keep
+        // this control alive nor call BeginInvoke on it.
+        if (disposing)
+        {
+            ColorScale = null;
+        }
         if (disposing && components != null)
         {
             components.Dispose();

@@ -123,9 +123,9 @@ namespace telmeren.Drawing
       base.OnResize(e);
       _controlWidth = (Width - 2) / 2f;
       _barWidth = _controlWidth / 2f;
+      _controlTop = _rectHeight * 3f;
       _controlHeight = Height - 2f * _controlTop;
       _controlLeft = 1f + (_controlWidth - _barWidth) / 2f;
-      _controlTop = _rectHeight * 3f;
       Render();
     }
     #endregion Public
@@ -275,7 +275,7 @@ namespace telmeren.Drawing
       var cvp = new ColorValuePair(color, _colorScale.GetColorValueListValueFromYValue(value));
       GetColorScale().ColorMap.Add(cvp);
       Render();
-      SetSelectedIndex(cvp);
+      _selectedIndex = cvp;
       OnSelectedIndexChanged();
     }
 
@@ -325,6 +325,10 @@ namespace telmeren.Drawing
 
     #region IDisposable
     protected override void Dispose(bool disposing) {
+      // The scale may outlive this control, whose handlers would keep it alive.
+      if (disposing) {
+        SetColorScale(null);
+      }
       if (disposing && (components != null)) {
         components.Dispose();
       }

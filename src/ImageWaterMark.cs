@@ -9,7 +9,7 @@ namespace telmeren.Drawing
         {
             int percent = 75;
             float ws;
-            Graphics g = Graphics.FromImage(img);
+            using Graphics g = Graphics.FromImage(img);
             int nh, nw;
 
             ws = (float)watermark.Width / (float)watermark.Height;
@@ -43,7 +43,7 @@ namespace telmeren.Drawing
 
             ColorMatrix colorMatrix = new ColorMatrix(matrixItems);
 
-            ImageAttributes imageAttributes = new ImageAttributes();
+            using ImageAttributes imageAttributes = new ImageAttributes();
             imageAttributes.SetColorMatrix(colorMatrix, ColorMatrixFlag.Default, ColorAdjustType.Bitmap);
 
             // The scaled watermark sits 10 pixels in from the right and bottom edges; e.g. a

@@ -291,7 +291,7 @@ namespace telmeren.Drawing
             g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
 
             // Define the arrows
-            g.FillPolygon(new SolidBrush(Color.Black), new System.Drawing.Point[] { 
+            g.FillPolygon(Brushes.Black, new System.Drawing.Point[] { 
                         new Point(0, 0),
                         new Point(10, Height / 2),
                         new Point(0, Height)
@@ -299,25 +299,25 @@ namespace telmeren.Drawing
 
             // Each arrow is 10 pixels wide at opposite edges; the ellipse fills the space between
             // them.
-            g.FillPolygon(new SolidBrush(Color.Black), new Point[] {
+            g.FillPolygon(Brushes.Black, new Point[] {
                         new Point(Width - 10, Height / 2),
                         new Point(Width, 0),
                         new Point(Width, Height)
                     });
 
             // Define the text and font
-            var font =  new Font(Parent.Font.FontFamily, Parent.Font.Size * 0.8F);
+            using var font =  new Font(Parent.Font.FontFamily, Parent.Font.Size * 0.8F);
             // The font is 80% of the parent's size, so a Parent is needed whenever this paints.
             // The measured size centres the text, raised 1 pixel and never above the top.
             System.Drawing.SizeF textSize = g.MeasureString(Text, font);
 
             // Draw the icon elipse
             g.FillEllipse(
-                new SolidBrush(Color.LightGray), new RectangleF(10, 0, Width - 20, Height));
+                Brushes.LightGray, new RectangleF(10, 0, Width - 20, Height));
 
             // Draw the icon value
             g.DrawString(
-                Text, font, new SolidBrush(Color.Black), new PointF((Width - textSize.Width) / 2, Math.Max(0, (Height - textSize.Height) / 2 - 1)));
+                Text, font, Brushes.Black, new PointF((Width - textSize.Width) / 2, Math.Max(0, (Height - textSize.Height) / 2 - 1)));
         }
         #region Events
 

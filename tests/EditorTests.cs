@@ -53,6 +53,12 @@ public class StopEditorTests
         Ui.Send(stops, "OnKeyDown", new KeyEventArgs(Keys.Delete));
         Assert.DoesNotContain(added, scale.ColorMap.ColorValueList);
         Assert.Null(stops.GetSelectedPair());
+
+        // At its own size, after a single resize, the bar also runs from 30 px to Height - 30 px.
+        var own = new ColorScaleControl2(scale);
+        Ui.Show(own);
+        Ui.Send(own, "OnMouseMove", Ui.Mouse(MouseButtons.None, 5, Ui.StopY(own, scale, 0)));
+        Assert.Same(scale.ColorMap.ColorValueList[0], own.GetHoveredPair());
     }
 
     [Fact]

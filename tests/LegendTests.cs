@@ -65,7 +65,16 @@ public class LegendTests
         Ui.Send(box, "OnKeyDown", new KeyEventArgs(Keys.Enter));
         Assert.False(box.Visible);
         Assert.Equal(80, scale.MaxValue);
-        Assert.NotEqual(0, changes);
+        Assert.Equal(1, changes);
+        // The committed box, hidden, neither commits again on Enter nor when it loses the focus.
+        scale.MaxValue = 90;
+        Ui.Send(box, "OnKeyDown", new KeyEventArgs(Keys.Enter));
+        var other = new Button();
+        legend.Parent.Controls.Add(other);
+        other.Focus();
+        Application.DoEvents();
+        Assert.Equal(90, scale.MaxValue);
+        Assert.Equal(1, changes);
 
         Ui.Send(legend, "OnMouseDoubleClick", Ui.Mouse(MouseButtons.Left, 30, 150, 2));
         Assert.Equal(0m, box.Value);
@@ -77,7 +86,22 @@ public class LegendTests
         box.Value = 20;
         Ui.Send(box, "OnLeave", EventArgs.Empty);
         Assert.Equal(20, scale.MinValue);
-        Assert.Equal(80, scale.MaxValue);
+        Assert.Equal(90, scale.MaxValue);
+
+        // Range ends beyond the box's usual -1000..1000 still open in it.
+        scale.MaxValue = 2000;
+        scale.MinValue = -1500;
+        Ui.Send(legend, "OnMouseDoubleClick", Ui.Mouse(MouseButtons.Left, 30, 40, 2));
+        Assert.Equal(2000m, box.Value);
+        Ui.Send(box, "OnKeyDown", new KeyEventArgs(Keys.Enter));
+        Ui.Send(legend, "OnMouseDoubleClick", Ui.Mouse(MouseButtons.Left, 30, 150, 2));
+        Assert.Equal(-1500m, box.Value);
+
+        // A legend that has no scale yet takes clicks.
+        var empty = new ColorScaleControl();
+        Ui.Show(empty);
+        Ui.Send(empty, "OnMouseClick", Ui.Mouse(MouseButtons.Left, 30, 40));
+        Ui.Send(empty, "OnMouseDoubleClick", Ui.Mouse(MouseButtons.Left, 30, 40, 2));
     }
 
     [Fact]
@@ -109,6 +133,13 @@ public class LegendTests
         box.Value = 25;
         Ui.Send(box, "OnKeyDown", new KeyEventArgs(Keys.Enter));
         Assert.Equal(50, scale.ThresholdLower);
+
+        legend.ThresholdType = ThresholdType.Absolute;
+        scale.MaxValue = 3000;
+        scale.ThresholdUpper = 2500;
+        Application.DoEvents();
+        Ui.Send(upper, "OnDoubleClick", EventArgs.Empty);
+        Assert.Equal(2500m, box.Value);
     }
 
     [Fact]
@@ -213,5 +244,10 @@ public class LegendTests
         scale.ColorMap.ColorValueList[1].Color = Color.Red;
         Application.DoEvents();
         Assert.NotEqual(0, paints);
+
+        // A disposed legend no longer follows the scale that outlives it.
+        legend.Dispose();
+        scale.MaxValue = 300;
+        Application.DoEvents();
     }
 }

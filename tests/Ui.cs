@@ -76,7 +76,7 @@ internal static class Ui
     }
 
     /// <summary>
-    /// Stop editor geometry after its resizes: the bar runs from 30 px (MaxValue) to Height - 30 px
+    /// Stop editor geometry once it is sized: the bar runs from 30 px (MaxValue) to Height - 30 px
     /// (MinValue).
     /// </summary>
     public static int StopY(telmeren.Drawing.ColorScaleControl2 c, telmeren.Drawing.ColorScale s, double value)

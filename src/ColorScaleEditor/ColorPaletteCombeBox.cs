@@ -35,7 +35,7 @@ namespace telmeren.Drawing.ColorScaleEditor
 
         // The two black colours are replaced by InterpolationColors, and angle 0 runs left to
         // right. The brush spans ClientRectangle, not the item bounds.
-        var linGrBrush = new LinearGradientBrush(ClientRectangle, Color.Black, Color.Black, 0f, false);
+        using var linGrBrush = new LinearGradientBrush(ClientRectangle, Color.Black, Color.Black, 0f, false);
         var blend = new ColorBlend();
         float[] posArray;
         posArray = new Single[palette.ColorValueList.Count];

@@ -79,6 +79,7 @@ namespace telmeren.Drawing.ColorScaleEditor
           var panel = new ColorPalettePanel(colorPalette);
           panel.Dock = DockStyle.Top;
           Controls.Add(panel);
+          Controls.SetChildIndex(panel, e.NewIndex);
           panel.Click += Panel_Click; 
           break;
         case ListChangedType.ItemDeleted:
@@ -89,12 +90,20 @@ namespace telmeren.Drawing.ColorScaleEditor
           foreach (ColorPalettePanel p in Controls.OfType<ColorPalettePanel>().ToList()) {
             if (!list.Contains(p.ColorPalette)) {
               Controls.Remove(p);
+              p.Dispose();
             }
           }
           break;
         case ListChangedType.Reset:
-          // Removes every child control, panels included.
+          // Removes and disposes every child control, panels included, then makes a panel for
+          // each palette the list still holds.
+          foreach (Control c in Controls.Cast<Control>().ToList()) {
+            c.Dispose();
+          }
           Controls.Clear();
+          for (int i = 0; i < list.Count; i++) {
+            ColorPalettes_ListChanged(sender, new ListChangedEventArgs(ListChangedType.ItemAdded, i));
+          }
           break;
       }
     }

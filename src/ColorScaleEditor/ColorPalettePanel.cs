@@ -52,7 +52,7 @@ namespace telmeren.Drawing.ColorScaleEditor
       if (_colorPalette == null) {
         return;
       }
-      var linGrBrush = new LinearGradientBrush(ClientRectangle, Color.Black, Color.Black, -0.0f, false);
+      using var linGrBrush = new LinearGradientBrush(ClientRectangle, Color.Black, Color.Black, -0.0f, false);
       var blend = new ColorBlend();
       float[] posArray;
       posArray = new Single[_colorPalette.ColorValueList.Count];
@@ -83,8 +83,9 @@ namespace telmeren.Drawing.ColorScaleEditor
       // on the text. Alpha 125 lets the gradient show through behind the label.
       backgroundRect.Inflate(1, 1);
       backgroundRect.Offset(-1, -1);
-      e.Graphics.FillRectangle(new SolidBrush(Color.FromArgb(125, Color.White)), backgroundRect);
-      e.Graphics.DrawString(str, this.Font, new SolidBrush(Color.Black), point.X, point.Y);
+      using var backgroundBrush = new SolidBrush(Color.FromArgb(125, Color.White));
+      e.Graphics.FillRectangle(backgroundBrush, backgroundRect);
+      e.Graphics.DrawString(str, this.Font, Brushes.Black, point.X, point.Y);
     }
     #endregion Private
 

@@ -259,7 +259,7 @@ namespace telmeren.Drawing.ColorScaleEditor
 				ColorScale.UserDefined = true;
 				ColorScale newColorScale = new ColorScale(ColorScale);
 				ColorScales.Add(newColorScale);
-				comboBoxColorscale.Items.Add(ColorScale);
+				comboBoxColorscale.Items.Add(newColorScale);
 				comboBoxColorscale.Text = "Presets";
 				textBoxNewName.Text = string.Empty;
 			}
@@ -362,7 +362,6 @@ namespace telmeren.Drawing.ColorScaleEditor
 				ColorScale.ColorMapValuesChanged -= ColorScale_ColorMapValuesChanged;
 				ColorScale.MinMaxValuesChanged -= ColorScale_MinMaxValuesChanged;
 				ColorScale.ThresholdValuesChanged -= ColorScale_ThresholdValuesChanged;
-				colorScaleControl.SetColorScale(null);
 			}
 			if (disposing && (components != null))
 			{
