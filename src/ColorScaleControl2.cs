@@ -53,9 +53,9 @@ namespace telmeren.Drawing
     private float _controlTop = 10;
     private float _barWidth = 20;
     private float _rectHeight = 10;
-    private Dictionary<ColorValuePair, RectangleF> _arrList = new Dictionary<ColorValuePair, RectangleF>();
-    private ColorValuePair _selectedColorValuePair;
-    private ColorValuePair _selectedIndex;
+    private Dictionary<ColorValuePair, RectangleF> _stopRectangles = new Dictionary<ColorValuePair, RectangleF>();
+    private ColorValuePair _hoveredPair;
+    private ColorValuePair _selectedPair;
     private PointF _mousePos = PointF.Empty;
     private bool _mouseDown;
     private System.ComponentModel.IContainer components;
@@ -85,32 +85,32 @@ namespace telmeren.Drawing
         _colorScale.ColorMapValuesChanged += ColorMapValuesChanged;
         _colorScale.MinMaxValuesChanged += MinMaxValuesChanged;
         _colorScale.ThresholdValuesChanged += ThresholdValuesChanged;
-        // Clears both selections before Render rebuilds _arrList. OnPaint indexes _arrList by
-        // these pairs and would throw for a pair from the old scale.
-        SetSelectedColorValuePair(null);
-        SetSelectedIndex(null);
+        // Clears both selections before Render rebuilds _stopRectangles. OnPaint indexes
+        // _stopRectangles by these pairs and would throw for a pair from the old scale.
+        SetHoveredPair(null);
+        SetSelectedPair(null);
         Render();
         Invalidate();
       }
     }
 
     internal ColorValuePair GetHoveredPair() {
-      return _selectedColorValuePair;
+      return _hoveredPair;
     }
 
-    private void SetSelectedColorValuePair(ColorValuePair value) {
-      if (_selectedColorValuePair != value) {
-        _selectedColorValuePair = value;
+    private void SetHoveredPair(ColorValuePair value) {
+      if (_hoveredPair != value) {
+        _hoveredPair = value;
       }
     }
 
     internal ColorValuePair GetSelectedPair() {
-      return _selectedIndex;
+      return _selectedPair;
     }
 
-    private void SetSelectedIndex(ColorValuePair value) {
-      if (_selectedIndex != value) {
-        _selectedIndex = value;
+    private void SetSelectedPair(ColorValuePair value) {
+      if (_selectedPair != value) {
+        _selectedPair = value;
         OnSelectedIndexChanged();
       }
     }
@@ -134,14 +134,14 @@ namespace telmeren.Drawing
 
     /// <summary>
     /// Rebuilds one hit rectangle per stop, centred on its row and _rectHeight tall. Paint and hit
-    /// testing read only _arrList, so this must run after any change to the stops, the limits or
-    /// the size. The same pair instance listed twice would make Add throw.
+    /// testing read only _stopRectangles, so this must run after any change to the stops, the limits
+    /// or the size. The same pair instance listed twice would make Add throw.
     /// </summary>
     private void Render() {
-      _arrList.Clear();
+      _stopRectangles.Clear();
       foreach (ColorValuePair cvp in GetColorScale().ColorMap.ColorValueList) {
         float value = ConvertYValueToPositionInPixels(_colorScale.GetYValue(cvp.Value));
-        _arrList.Add(cvp, new RectangleF(1, value - _rectHeight / 2, _controlWidth, _rectHeight));
+        _stopRectangles.Add(cvp, new RectangleF(1, value - _rectHeight / 2, _controlWidth, _rectHeight));
       }
     }
 
@@ -175,7 +175,7 @@ namespace telmeren.Drawing
       }
 
       // Draw values
-      foreach (KeyValuePair<ColorValuePair, RectangleF> kvp in _arrList) {
+      foreach (KeyValuePair<ColorValuePair, RectangleF> kvp in _stopRectangles) {
         RectangleF rect = kvp.Value;
         g.FillRectangle(new SolidBrush(kvp.Key.Color), rect);
         g.DrawRectangle(new Pen(Color.DarkGray, 1), rect.Left, rect.Top, rect.Width, rect.Height);
@@ -184,12 +184,12 @@ namespace telmeren.Drawing
       if (GetHoveredPair() != null) {
         // The indexer throws if the pair is not a key, which is why every rebuild after a map
         // change clears the selections first.
-        RectangleF rect = _arrList[_selectedColorValuePair];
+        RectangleF rect = _stopRectangles[_hoveredPair];
         g.DrawRectangle(new Pen(Color.DarkGray, 3), rect.Left, rect.Top, rect.Width, rect.Height);
       }
 
       if (GetSelectedPair() != null) {
-        RectangleF rect = _arrList[GetSelectedPair()];
+        RectangleF rect = _stopRectangles[GetSelectedPair()];
         g.FillRectangle(new SolidBrush(GetSelectedPair().Color), rect);
         g.DrawRectangle(new Pen(Color.DarkGray, 3), rect.Left, rect.Top, rect.Width, rect.Height);
       }
@@ -228,11 +228,11 @@ namespace telmeren.Drawing
         Render();
       } else {
         _mousePos = new PointF(e.X, e.Y);
-        SetSelectedColorValuePair(null);
+        SetHoveredPair(null);
         // The first rectangle found that contains the point wins where stops overlap.
-        foreach (KeyValuePair<ColorValuePair, RectangleF> kvp in _arrList) {
+        foreach (KeyValuePair<ColorValuePair, RectangleF> kvp in _stopRectangles) {
           if (kvp.Value.Contains(_mousePos)) {
-            SetSelectedColorValuePair(kvp.Key);
+            SetHoveredPair(kvp.Key);
             break;
           }
         }
@@ -250,7 +250,7 @@ namespace telmeren.Drawing
       Focus();
       if (this.Focused) {
         _mousePos = new PointF(e.X, e.Y);
-        _selectedIndex = GetHoveredPair();
+        _selectedPair = GetHoveredPair();
         _mouseDown = true;
         OnSelectedIndexChanged();
       }
@@ -266,7 +266,7 @@ namespace telmeren.Drawing
     /// unchanged. Clicks outside MinValue..MaxValue add nothing.
     /// </summary>
     private void ColorScaleControl_MouseDoubleClick(object sender, MouseEventArgs e) {
-      SetSelectedIndex(null);
+      SetSelectedPair(null);
       double value = ConvertPositionInPixelsToValue(e.Y);
       if ((value > _colorScale.MaxValue) || (value < _colorScale.MinValue)) {
         return;
@@ -275,32 +275,32 @@ namespace telmeren.Drawing
       var cvp = new ColorValuePair(color, _colorScale.GetColorValueListValueFromYValue(value));
       GetColorScale().ColorMap.Add(cvp);
       Render();
-      _selectedIndex = cvp;
+      _selectedPair = cvp;
       OnSelectedIndexChanged();
     }
 
     private void ColorScaleControl_KeyDown(object sender, KeyEventArgs e) {
       if ((GetSelectedPair() != null) && (e.KeyCode == Keys.Delete)) {
         // The end stops cannot be deleted, so the scale always keeps its first and last stop.
-        if (_selectedIndex == _colorScale.ColorMap.ColorValueList[0])
+        if (_selectedPair == _colorScale.ColorMap.ColorValueList[0])
           return;
-        if (_selectedIndex == _colorScale.ColorMap.ColorValueList[_colorScale.ColorMap.ColorValueList.Count - 1])
+        if (_selectedPair == _colorScale.ColorMap.ColorValueList[_colorScale.ColorMap.ColorValueList.Count - 1])
           return;
         GetColorScale().ColorMap.Remove(GetSelectedPair());
-        SetSelectedColorValuePair(null);
-        SetSelectedIndex(null);
+        SetHoveredPair(null);
+        SetSelectedPair(null);
         Render();
         Invalidate();
       }
     }
 
     /// <summary>
-    /// After a map change the old pairs are no longer keys in _arrList, so the selection is cleared
-    /// before Render.
+    /// After a map change the old pairs are no longer keys in _stopRectangles, so the selection is
+    /// cleared before Render.
     /// </summary>
     private void ColorMapChanged(object sender, EventArgs e) {
-      SetSelectedColorValuePair(null);
-      SetSelectedIndex(null);
+      SetHoveredPair(null);
+      SetSelectedPair(null);
       Render();
       Invalidate();
     }

@@ -28,7 +28,7 @@ namespace telmeren.Drawing.ColorScaleEditor
 
     public delegate void SelectedIndexChangedDelegate(object sender, EventArgs e);
 
-    private void SelectedIndexChangedMethod() {
+    private void OnSelectedIndexChanged() {
       if (SelectedIndexChanged != null) {
         SelectedIndexChanged.Invoke(this, EventArgs.Empty);
       }
@@ -38,7 +38,7 @@ namespace telmeren.Drawing.ColorScaleEditor
 
     #region Atributes
 
-    private ColorPalette _selectedIndex;
+    private ColorPalette _selectedPalette;
     private BindingList<ColorPalette> _colorPalettes = new BindingList<ColorPalette>();
     private System.ComponentModel.IContainer components;
 
@@ -47,11 +47,11 @@ namespace telmeren.Drawing.ColorScaleEditor
     #region Public
 
     internal ColorPalette GetSelectedPalette() {
-      return _selectedIndex;
+      return _selectedPalette;
     }
 
     private void SetSelectedPalette(ColorPalette value) {
-      _selectedIndex = value;
+      _selectedPalette = value;
     }
 
     public BindingList<ColorPalette> Items {
@@ -113,7 +113,7 @@ namespace telmeren.Drawing.ColorScaleEditor
     /// </summary>
     private void Panel_Click(object sender, EventArgs e) {
       SetSelectedPalette(((ColorPalettePanel)sender).ColorPalette);
-      SelectedIndexChangedMethod();
+      OnSelectedIndexChanged();
     }
 
     #endregion Private
