@@ -32,7 +32,7 @@ public class ColorScaleControl : UserControl
 
     private IContainer? components;
 
-    private NumericUpDown TernaryToolStripComboBox;
+    private NumericUpDown ValueEditor;
 
     private Threshold mThresholdUpper;
 
@@ -75,11 +75,11 @@ public class ColorScaleControl : UserControl
     {
         InitializeComponent();
 
-        // TernaryToolStripComboBox
-        TernaryToolStripComboBox.Left = 5;
+        // ValueEditor
+        ValueEditor.Left = 5;
         // Sized from the width at construction. The Resize handler does not adjust the editor.
-        TernaryToolStripComboBox.Width = Width - 10;
-        TernaryToolStripComboBox.Font = new Font(
+        ValueEditor.Width = Width - 10;
+        ValueEditor.Font = new Font(
             Font.FontFamily,
             Font.Size * 0.9f);
 
@@ -369,24 +369,24 @@ public class ColorScaleControl : UserControl
 
         // A click on the control while the editor is open commits the edit, the same way Enter or
         // losing focus does. Hiding a focused editor can raise Leave, which must not commit too.
-        if (TernaryToolStripComboBox.Visible)
+        if (ValueEditor.Visible)
         {
-            TernaryToolStripComboBox.Leave -= ternaryCombobox_LostFocus;
-            TernaryToolStripComboBox.Hide();
-            TernaryToolStripComboBox.Leave += ternaryCombobox_LostFocus;
+            ValueEditor.Leave -= ValueEditor_Leave;
+            ValueEditor.Hide();
+            ValueEditor.Leave += ValueEditor_Leave;
 
-            if (TernaryToolStripComboBox.Tag == null)
+            if (ValueEditor.Tag == null)
             {
                 // Top is 0 only when the editor was opened on the upper half for MaxValue.
-                if (TernaryToolStripComboBox.Top == 0)
+                if (ValueEditor.Top == 0)
                 {
                     MaxValue =
-                        (double)TernaryToolStripComboBox.Value;
+                        (double)ValueEditor.Value;
                 }
                 else
                 {
                     MinValue =
-                        (double)TernaryToolStripComboBox.Value;
+                        (double)ValueEditor.Value;
                 }
 
                 // ValuesChanged is raised only for min/max edits, not for threshold edits.
@@ -395,17 +395,17 @@ public class ColorScaleControl : UserControl
             else
             {
                 Threshold t =
-                    TernaryToolStripComboBox.Tag as Threshold;
+                    ValueEditor.Tag as Threshold;
 
                 switch (t.Type)
                 {
                     case ThresholdType.Relative:
                         t.Percentage =
-                            (double)TernaryToolStripComboBox.Value;
+                            (double)ValueEditor.Value;
                         break;
                     default:
                         t.Value =
-                            (double)TernaryToolStripComboBox.Value;
+                            (double)ValueEditor.Value;
                         break;
                 }
             }
@@ -423,8 +423,8 @@ public class ColorScaleControl : UserControl
             return;
         }
 
-        TernaryToolStripComboBox.Show();
-        TernaryToolStripComboBox.Focus();
+        ValueEditor.Show();
+        ValueEditor.Focus();
 
         // A double-click in the lower half edits MinValue, in the upper half MaxValue. Each edit
         // is kept at least 0.1 away from the other end, and its outer bound is -1000 or 1000,
@@ -432,32 +432,32 @@ public class ColorScaleControl : UserControl
         // NumericUpDown throws ArgumentOutOfRangeException for a Value outside them.
         if (e.Y > Height / 2)
         {
-            TernaryToolStripComboBox.Top =
-                Height - TernaryToolStripComboBox.Height;
+            ValueEditor.Top =
+                Height - ValueEditor.Height;
 
-            TernaryToolStripComboBox.Minimum =
+            ValueEditor.Minimum =
                 (decimal)Math.Min(-1000, ColorScale.MinValue);
-            TernaryToolStripComboBox.Maximum =
+            ValueEditor.Maximum =
                 (decimal)(ColorScale.MaxValue - 0.1);
 
-            TernaryToolStripComboBox.Value =
+            ValueEditor.Value =
                 (decimal)ColorScale.MinValue;
 
             // A null Tag marks a min/max edit. The commit paths then use Top == 0 to tell max from
             // min.
-            TernaryToolStripComboBox.Tag = null;
+            ValueEditor.Tag = null;
         }
         else
         {
-            TernaryToolStripComboBox.Top = 0;
+            ValueEditor.Top = 0;
 
-            TernaryToolStripComboBox.Minimum =
+            ValueEditor.Minimum =
                 (decimal)(ColorScale.MinValue + 0.1);
-            TernaryToolStripComboBox.Maximum = (decimal)Math.Max(1000, ColorScale.MaxValue);
+            ValueEditor.Maximum = (decimal)Math.Max(1000, ColorScale.MaxValue);
 
-            TernaryToolStripComboBox.Value =
+            ValueEditor.Value =
                 (decimal)ColorScale.MaxValue;
-            TernaryToolStripComboBox.Tag = null;
+            ValueEditor.Tag = null;
         }
     }
 
@@ -470,8 +470,8 @@ public class ColorScaleControl : UserControl
             // MaxValue (top).
             mThresholdUpper.Value =
                 ColorScale.MinValue
-                    + ((double)ColorScale.MaxValue
-                        - (double)ColorScale.MinValue)
+                    + (ColorScale.MaxValue
+                        - ColorScale.MinValue)
                         * (((double)colorScaleHeight
                             - (double)(mThresholdUpper.Top
                                         + mThresholdUpper.Height / 2
@@ -491,8 +491,8 @@ public class ColorScaleControl : UserControl
         {
             mThresholdLower.Value =
                 ColorScale.MinValue
-                    + ((double)ColorScale.MaxValue
-                        - (double)ColorScale.MinValue)
+                    + (ColorScale.MaxValue
+                        - ColorScale.MinValue)
                         * (((double)colorScaleHeight
                             - (double)(mThresholdLower.Top
                                         + mThresholdLower.Height / 2
@@ -541,34 +541,34 @@ public class ColorScaleControl : UserControl
         _ = ColorScale;
     }
 
-    private void TernaryToolStrip_EditFocusGained(object sender, EventArgs e)
+    private void Threshold_DoubleClick(object sender, EventArgs e)
     {
         Threshold t =
             sender as Threshold;
 
-        TernaryToolStripComboBox.Show();
+        ValueEditor.Show();
         // Threshold edits allow -1000..1000, widened to the marker's own range so that its Value
         // fits. Relative markers are edited as Percentage, others as Value.
-        TernaryToolStripComboBox.Minimum = (decimal)Math.Min(-1000, t.MinValue);
-        TernaryToolStripComboBox.Maximum = (decimal)Math.Max(1000, t.MaxValue);
+        ValueEditor.Minimum = (decimal)Math.Min(-1000, t.MinValue);
+        ValueEditor.Maximum = (decimal)Math.Max(1000, t.MaxValue);
 
         switch (t.Type)
         {
             case ThresholdType.Relative:
-                TernaryToolStripComboBox.Value =
-                    (decimal)((Threshold)sender).Percentage;
+                ValueEditor.Value =
+                    (decimal)t.Percentage;
                 break;
             default:
-                TernaryToolStripComboBox.Value =
-                    (decimal)((Threshold)sender).Value;
+                ValueEditor.Value =
+                    (decimal)t.Value;
                 break;
         }
 
         // The editor is placed over the double-clicked marker. Tag holds that marker for the
         // commit.
-        TernaryToolStripComboBox.Top = ((Threshold)sender).Top;
+        ValueEditor.Top = t.Top;
 
-        TernaryToolStripComboBox.Tag = ((Threshold)sender);
+        ValueEditor.Tag = t;
     }
 
     private void reloadColorScaleValues(object? c, EventArgs e)
@@ -627,27 +627,27 @@ public class ColorScaleControl : UserControl
         reloadColorScaleValues();
     }
 
-    private void ternaryCombobox_LostFocus(object sender, EventArgs e)
+    private void ValueEditor_Leave(object sender, EventArgs e)
     {
         // A hidden editor was committed already; it can still hold the focus and leave it later.
-        if (!TernaryToolStripComboBox.Visible)
+        if (!ValueEditor.Visible)
         {
             return;
         }
 
-        TernaryToolStripComboBox.Hide();
+        ValueEditor.Hide();
 
-        if (TernaryToolStripComboBox.Tag == null)
+        if (ValueEditor.Tag == null)
         {
-            if (TernaryToolStripComboBox.Top == 0)
+            if (ValueEditor.Top == 0)
             {
                 MaxValue =
-                    (double)TernaryToolStripComboBox.Value;
+                    (double)ValueEditor.Value;
             }
             else
             {
                 MinValue =
-                    (double)TernaryToolStripComboBox.Value;
+                    (double)ValueEditor.Value;
             }
 
             OnValuesChanged();
@@ -655,43 +655,43 @@ public class ColorScaleControl : UserControl
         else
         {
             Threshold threshold =
-                TernaryToolStripComboBox.Tag as Threshold;
+                ValueEditor.Tag as Threshold;
 
             switch (threshold.Type)
             {
                 case ThresholdType.Relative:
                     threshold.Percentage =
-                        (double)TernaryToolStripComboBox.Value;
+                        (double)ValueEditor.Value;
                     break;
                 default:
                     threshold.Value =
-                        (double)TernaryToolStripComboBox.Value;
+                        (double)ValueEditor.Value;
                     break;
             }
         }
     }
 
-    private void TernaryToolStrip_KeyDown(object sender, KeyEventArgs e)
+    private void ValueEditor_KeyDown(object sender, KeyEventArgs e)
     {
         // A hidden editor was committed already, though under Mono it keeps the keyboard focus.
-        if (e.KeyCode == Keys.Enter && TernaryToolStripComboBox.Visible)
+        if (e.KeyCode == Keys.Enter && ValueEditor.Visible)
         {
             // Hiding the focused editor can raise Leave, which must not commit too.
-            TernaryToolStripComboBox.Leave -= ternaryCombobox_LostFocus;
-            TernaryToolStripComboBox.Hide();
-            TernaryToolStripComboBox.Leave += ternaryCombobox_LostFocus;
+            ValueEditor.Leave -= ValueEditor_Leave;
+            ValueEditor.Hide();
+            ValueEditor.Leave += ValueEditor_Leave;
 
-            if (TernaryToolStripComboBox.Tag == null)
+            if (ValueEditor.Tag == null)
             {
-                if (TernaryToolStripComboBox.Top == 0)
+                if (ValueEditor.Top == 0)
                 {
                     MaxValue =
-                        (double)TernaryToolStripComboBox.Value;
+                        (double)ValueEditor.Value;
                 }
                 else
                 {
                     MinValue =
-                        (double)TernaryToolStripComboBox.Value;
+                        (double)ValueEditor.Value;
                 }
 
                 OnValuesChanged();
@@ -699,17 +699,17 @@ public class ColorScaleControl : UserControl
             else
             {
                 Threshold threshold =
-                    TernaryToolStripComboBox.Tag as Threshold;
+                    ValueEditor.Tag as Threshold;
 
                 switch (threshold.Type)
                 {
                     case ThresholdType.Relative:
                         threshold.Percentage =
-                            (double)TernaryToolStripComboBox.Value;
+                            (double)ValueEditor.Value;
                         break;
                     default:
                         threshold.Value =
-                            (double)TernaryToolStripComboBox.Value;
+                            (double)ValueEditor.Value;
                         break;
                 }
             }
@@ -802,28 +802,28 @@ public class ColorScaleControl : UserControl
     private void InitializeComponent()
     {
         components = new Container();
-        TernaryToolStripComboBox = new NumericUpDown();
+        ValueEditor = new NumericUpDown();
         ColorScaleEditMenu = new ContextMenuStrip(components);
         UseThresholdsMenuItem = new ToolStripMenuItem();
         ColorModesMenuItem = new ToolStripMenuItem();
         mThresholdLower = new Threshold();
         mThresholdUpper = new Threshold();
-        ((ISupportInitialize)TernaryToolStripComboBox).BeginInit();
+        ((ISupportInitialize)ValueEditor).BeginInit();
         ColorScaleEditMenu.SuspendLayout();
         SuspendLayout();
 
-        // TernaryToolStripComboBox
-        TernaryToolStripComboBox.DecimalPlaces = 1;
-        TernaryToolStripComboBox.Location = new Point(0, 16);
-        TernaryToolStripComboBox.Maximum = new decimal(new int[] { 1000000, 0, 0, 0 });
-        TernaryToolStripComboBox.Name = ResourceStrings.Get(1191458671);
-        TernaryToolStripComboBox.Size = new Size(41, 20);
-        TernaryToolStripComboBox.TabIndex = 0;
-        TernaryToolStripComboBox.TextAlign = HorizontalAlignment.Center;
-        TernaryToolStripComboBox.Value = new decimal(new int[] { 205, 0, 0, 65536 });
-        TernaryToolStripComboBox.Visible = false;
-        TernaryToolStripComboBox.KeyDown += TernaryToolStrip_KeyDown;
-        TernaryToolStripComboBox.Leave += ternaryCombobox_LostFocus;
+        // ValueEditor
+        ValueEditor.DecimalPlaces = 1;
+        ValueEditor.Location = new Point(0, 16);
+        ValueEditor.Maximum = new decimal(new int[] { 1000000, 0, 0, 0 });
+        ValueEditor.Name = ResourceStrings.Get(1191458671);
+        ValueEditor.Size = new Size(41, 20);
+        ValueEditor.TabIndex = 0;
+        ValueEditor.TextAlign = HorizontalAlignment.Center;
+        ValueEditor.Value = new decimal(new int[] { 205, 0, 0, 65536 });
+        ValueEditor.Visible = false;
+        ValueEditor.KeyDown += ValueEditor_KeyDown;
+        ValueEditor.Leave += ValueEditor_Leave;
 
         // ColorScaleEditMenu
         ColorScaleEditMenu.Items.AddRange(new ToolStripItem[] { UseThresholdsMenuItem, ColorModesMenuItem });
@@ -857,7 +857,7 @@ public class ColorScaleControl : UserControl
         mThresholdLower.TabIndex = 2;
         mThresholdLower.Type = ThresholdType.Absolute;
         mThresholdLower.Value = 0;
-        mThresholdLower.DoubleClick += TernaryToolStrip_EditFocusGained;
+        mThresholdLower.DoubleClick += Threshold_DoubleClick;
         mThresholdLower.MouseMove += mThresholdLower_MouseMove;
 
         // mThresholdUpper
@@ -873,12 +873,12 @@ public class ColorScaleControl : UserControl
         mThresholdUpper.TabIndex = 1;
         mThresholdUpper.Type = ThresholdType.Absolute;
         mThresholdUpper.Value = 0;
-        mThresholdUpper.DoubleClick += TernaryToolStrip_EditFocusGained;
+        mThresholdUpper.DoubleClick += Threshold_DoubleClick;
         mThresholdUpper.MouseMove += mThresholdUpper_MouseMove;
 
         // ColorScaleControl
         AutoScaleMode = AutoScaleMode.None;
-        Controls.Add(TernaryToolStripComboBox);
+        Controls.Add(ValueEditor);
         Controls.Add(mThresholdLower);
         Controls.Add(mThresholdUpper);
         DoubleBuffered = true;
@@ -888,7 +888,7 @@ public class ColorScaleControl : UserControl
         Load += ColorScaleControl_Load;
         MouseClick += ColorScaleControl_MouseClick;
         Resize += ColorScaleControl_Resize;
-        ((ISupportInitialize)TernaryToolStripComboBox).EndInit();
+        ((ISupportInitialize)ValueEditor).EndInit();
         ColorScaleEditMenu.ResumeLayout(false);
         ResumeLayout(false);
     }
