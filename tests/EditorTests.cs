@@ -150,7 +150,7 @@ public class ColorScaleEditorTests
 
         scale.ThresholdLower = 180;
         scale.ThresholdUpper = -80;
-        Ui.Find<Button>(editor, "button1").PerformClick();
+        Ui.Find<Button>(editor, "buttonSet").PerformClick();
         Assert.Equal(new[] { -80.0, 180 }, new[] { scale.ThresholdLower, scale.ThresholdUpper });
         editor.Close();
     }

@@ -202,7 +202,7 @@ public class LegendTests
             var stops = Ui.Find<ColorScaleControl2>(editor, "colorScaleControl");
             Ui.Send(stops, "OnMouseMove", Ui.Mouse(MouseButtons.None, 5, Ui.StopY(stops, scale, 50)));
             Ui.Send(stops, "OnMouseDown", Ui.Mouse(MouseButtons.Left, 5, Ui.StopY(stops, scale, 50)));
-            Ui.Find<Button>(editor, "button1").PerformClick();
+            Ui.Find<Button>(editor, "buttonSet").PerformClick();
         });
         Ui.Send(legend, "OnMouseClick", Ui.Mouse(MouseButtons.Right, 30, 90));
         Menu(legend).Items[1].PerformClick();

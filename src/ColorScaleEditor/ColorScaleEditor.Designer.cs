@@ -22,14 +22,14 @@ namespace telmeren.Drawing.ColorScaleEditor
 		private NumericUpDown numMax;
 		private NumericUpDown numThresholdMin;
 		private NumericUpDown numThresholdMax;
-		private System.Windows.Forms.Label labelColormap;
-		private System.Windows.Forms.Label labelThreshold;
+		private System.Windows.Forms.Label labelThresholdMax;
+		private System.Windows.Forms.Label labelThresholdMin;
 		private System.Windows.Forms.ComboBox comboBoxColorscale;
-		private System.Windows.Forms.Button button1;
+		private System.Windows.Forms.Button buttonSet;
 		private ColorPaletteList colorPaletteList1;
 		private ColorPalettePanel colorPalettePanel1;
 		private System.Windows.Forms.GroupBox groupBox1;
-		private System.Windows.Forms.Label label1;
+		private System.Windows.Forms.Label labelOutSideThreshold;
 		private System.Windows.Forms.GroupBox groupBox2;
 		private System.Windows.Forms.GroupBox groupBox3;
 		private System.Windows.Forms.TextBox textBoxNewName;
@@ -217,7 +217,7 @@ namespace telmeren.Drawing.ColorScaleEditor
 			colorScaleControl.Refresh();
 		}
 
-		private void panel2_MouseClick(object sender, System.Windows.Forms.MouseEventArgs e)
+		private void panelOutSideThreshold_MouseClick(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
 			System.Windows.Forms.ColorDialog dialog = new System.Windows.Forms.ColorDialog();
 			if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
@@ -228,7 +228,7 @@ namespace telmeren.Drawing.ColorScaleEditor
 			}
 		}
 
-		private void panel1_MouseClick(object sender, System.Windows.Forms.MouseEventArgs e)
+		private void panelNanColor_MouseClick(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
 			System.Windows.Forms.ColorDialog dialog = new System.Windows.Forms.ColorDialog();
 			if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
@@ -238,7 +238,7 @@ namespace telmeren.Drawing.ColorScaleEditor
 			}
 		}
 
-		private void button3_Click(object sender, EventArgs e)
+		private void buttonAddColorscale_Click(object sender, EventArgs e)
 		{
 			if (string.IsNullOrEmpty(textBoxNewName.Text))
 			{
@@ -249,7 +249,7 @@ namespace telmeren.Drawing.ColorScaleEditor
 			if (ColorScales.Exists(IsEqualToName))
 			{
 				if (System.Windows.Forms.MessageBox.Show("A colorscale with that name already exists. Do you want to overwrite it?", "Warning", System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Warning) == System.Windows.Forms.DialogResult.No) { return; }
-				ColorScale colorScale = ColorScales.Find(IsEqualToName1);
+				ColorScale colorScale = ColorScales.Find(IsEqualToName);
 				colorScale.CopyFrom(this.ColorScale);
 				colorScale.UserDefined = true;
 			}
@@ -314,12 +314,12 @@ namespace telmeren.Drawing.ColorScaleEditor
 			comboBoxColorscale.SelectedIndex = -1;
 		}
 
-		private void button1_Click(object sender, EventArgs e)
+		private void buttonSet_Click(object sender, EventArgs e)
 		{
 			ColorScale.ValidateValues();
 		}
 
-		private void panel3_Click(object sender, EventArgs e)
+		private void colorPalettePanel1_Click(object sender, EventArgs e)
 		{
 			if (colorPaletteList1.Visible)
 			{
@@ -382,12 +382,12 @@ namespace telmeren.Drawing.ColorScaleEditor
             this.labelNotANumber = new System.Windows.Forms.Label();
             this.labelMin = new System.Windows.Forms.Label();
             this.labelMax = new System.Windows.Forms.Label();
-            this.labelColormap = new System.Windows.Forms.Label();
-            this.labelThreshold = new System.Windows.Forms.Label();
+            this.labelThresholdMax = new System.Windows.Forms.Label();
+            this.labelThresholdMin = new System.Windows.Forms.Label();
             this.comboBoxColorscale = new System.Windows.Forms.ComboBox();
-            this.button1 = new System.Windows.Forms.Button();
+            this.buttonSet = new System.Windows.Forms.Button();
             this.groupBox1 = new System.Windows.Forms.GroupBox();
-            this.label1 = new System.Windows.Forms.Label();
+            this.labelOutSideThreshold = new System.Windows.Forms.Label();
             this.colorPalettePanel1 = new ColorPalettePanel();
             this.valueOfNode = new NumericUpDown();
             this.groupBox2 = new System.Windows.Forms.GroupBox();
@@ -453,7 +453,7 @@ namespace telmeren.Drawing.ColorScaleEditor
             this.panelOutSideThreshold.Size = new System.Drawing.Size(23, 23);
             this.panelOutSideThreshold.TabIndex = 8;
             this.panelOutSideThreshold.Visible = false;
-            this.panelOutSideThreshold.MouseClick += new System.Windows.Forms.MouseEventHandler(this.panel2_MouseClick);
+            this.panelOutSideThreshold.MouseClick += new System.Windows.Forms.MouseEventHandler(this.panelOutSideThreshold_MouseClick);
             // 
             // buttonAddColorscale
             // 
@@ -464,7 +464,7 @@ namespace telmeren.Drawing.ColorScaleEditor
             this.buttonAddColorscale.TabIndex = 10;
             this.buttonAddColorscale.Text = "Add";
             this.buttonAddColorscale.UseVisualStyleBackColor = true;
-            this.buttonAddColorscale.Click += new System.EventHandler(this.button3_Click);
+            this.buttonAddColorscale.Click += new System.EventHandler(this.buttonAddColorscale_Click);
             // 
             // panelNanColor
             // 
@@ -474,7 +474,7 @@ namespace telmeren.Drawing.ColorScaleEditor
             this.panelNanColor.Name = "panelNanColor";
             this.panelNanColor.Size = new System.Drawing.Size(23, 23);
             this.panelNanColor.TabIndex = 9;
-            this.panelNanColor.MouseClick += new System.Windows.Forms.MouseEventHandler(this.panel1_MouseClick);
+            this.panelNanColor.MouseClick += new System.Windows.Forms.MouseEventHandler(this.panelNanColor_MouseClick);
             // 
             // labelNotANumber
             // 
@@ -506,25 +506,25 @@ namespace telmeren.Drawing.ColorScaleEditor
             this.labelMax.TabIndex = 19;
             this.labelMax.Text = "Max:";
             // 
-            // labelColormap
+            // labelThresholdMax
             // 
-            this.labelColormap.AutoSize = true;
-            this.labelColormap.Location = new System.Drawing.Point(120, 87);
-            this.labelColormap.Margin = new System.Windows.Forms.Padding(4, 0, 4, 0);
-            this.labelColormap.Name = "labelColormap";
-            this.labelColormap.Size = new System.Drawing.Size(30, 15);
-            this.labelColormap.TabIndex = 24;
-            this.labelColormap.Text = "Max:";
+            this.labelThresholdMax.AutoSize = true;
+            this.labelThresholdMax.Location = new System.Drawing.Point(120, 87);
+            this.labelThresholdMax.Margin = new System.Windows.Forms.Padding(4, 0, 4, 0);
+            this.labelThresholdMax.Name = "labelThresholdMax";
+            this.labelThresholdMax.Size = new System.Drawing.Size(30, 15);
+            this.labelThresholdMax.TabIndex = 24;
+            this.labelThresholdMax.Text = "Max:";
             // 
-            // labelThreshold
+            // labelThresholdMin
             // 
-            this.labelThreshold.AutoSize = true;
-            this.labelThreshold.Location = new System.Drawing.Point(13, 87);
-            this.labelThreshold.Margin = new System.Windows.Forms.Padding(4, 0, 4, 0);
-            this.labelThreshold.Name = "labelThreshold";
-            this.labelThreshold.Size = new System.Drawing.Size(28, 15);
-            this.labelThreshold.TabIndex = 23;
-            this.labelThreshold.Text = "Min:";
+            this.labelThresholdMin.AutoSize = true;
+            this.labelThresholdMin.Location = new System.Drawing.Point(13, 87);
+            this.labelThresholdMin.Margin = new System.Windows.Forms.Padding(4, 0, 4, 0);
+            this.labelThresholdMin.Name = "labelThresholdMin";
+            this.labelThresholdMin.Size = new System.Drawing.Size(28, 15);
+            this.labelThresholdMin.TabIndex = 23;
+            this.labelThresholdMin.Text = "Min:";
             // 
             // comboBoxColorscale
             // 
@@ -536,21 +536,21 @@ namespace telmeren.Drawing.ColorScaleEditor
             this.comboBoxColorscale.TabIndex = 27;
             this.comboBoxColorscale.SelectedIndexChanged += new System.EventHandler(this.comboBoxColorscale_SelectedIndexChanged);
             // 
-            // button1
+            // buttonSet
             // 
-            this.button1.DialogResult = System.Windows.Forms.DialogResult.OK;
-            this.button1.Location = new System.Drawing.Point(302, 414);
-            this.button1.Margin = new System.Windows.Forms.Padding(4, 3, 4, 3);
-            this.button1.Name = "button1";
-            this.button1.Size = new System.Drawing.Size(41, 24);
-            this.button1.TabIndex = 28;
-            this.button1.Text = "Set";
-            this.button1.UseVisualStyleBackColor = true;
-            this.button1.Click += new System.EventHandler(this.button1_Click);
+            this.buttonSet.DialogResult = System.Windows.Forms.DialogResult.OK;
+            this.buttonSet.Location = new System.Drawing.Point(302, 414);
+            this.buttonSet.Margin = new System.Windows.Forms.Padding(4, 3, 4, 3);
+            this.buttonSet.Name = "buttonSet";
+            this.buttonSet.Size = new System.Drawing.Size(41, 24);
+            this.buttonSet.TabIndex = 28;
+            this.buttonSet.Text = "Set";
+            this.buttonSet.UseVisualStyleBackColor = true;
+            this.buttonSet.Click += new System.EventHandler(this.buttonSet_Click);
             // 
             // groupBox1
             // 
-            this.groupBox1.Controls.Add(this.label1);
+            this.groupBox1.Controls.Add(this.labelOutSideThreshold);
             this.groupBox1.Controls.Add(this.colorPalettePanel1);
             this.groupBox1.Controls.Add(this.panelNodeColor);
             this.groupBox1.Controls.Add(this.valueOfNode);
@@ -567,15 +567,15 @@ namespace telmeren.Drawing.ColorScaleEditor
             this.groupBox1.TabStop = false;
             this.groupBox1.Text = "Scale";
             // 
-            // label1
+            // labelOutSideThreshold
             // 
-            this.label1.AutoSize = true;
-            this.label1.Location = new System.Drawing.Point(13, 104);
-            this.label1.Margin = new System.Windows.Forms.Padding(4, 0, 4, 0);
-            this.label1.Name = "label1";
-            this.label1.Size = new System.Drawing.Size(73, 15);
-            this.label1.TabIndex = 33;
-            this.label1.Text = "Outside range";
+            this.labelOutSideThreshold.AutoSize = true;
+            this.labelOutSideThreshold.Location = new System.Drawing.Point(13, 104);
+            this.labelOutSideThreshold.Margin = new System.Windows.Forms.Padding(4, 0, 4, 0);
+            this.labelOutSideThreshold.Name = "labelOutSideThreshold";
+            this.labelOutSideThreshold.Size = new System.Drawing.Size(73, 15);
+            this.labelOutSideThreshold.TabIndex = 33;
+            this.labelOutSideThreshold.Text = "Outside range";
             // 
             // colorPalettePanel1
             // 
@@ -585,7 +585,7 @@ namespace telmeren.Drawing.ColorScaleEditor
             this.colorPalettePanel1.Name = "colorPalettePanel1";
             this.colorPalettePanel1.Size = new System.Drawing.Size(211, 31);
             this.colorPalettePanel1.TabIndex = 32;
-            this.colorPalettePanel1.Click += new System.EventHandler(this.panel3_Click);
+            this.colorPalettePanel1.Click += new System.EventHandler(this.colorPalettePanel1_Click);
             // 
             // valueOfNode
             // 
@@ -606,9 +606,9 @@ namespace telmeren.Drawing.ColorScaleEditor
             this.groupBox2.Controls.Add(this.labelMax);
             this.groupBox2.Controls.Add(this.numMin);
             this.groupBox2.Controls.Add(this.checkUseThresholds);
-            this.groupBox2.Controls.Add(this.labelThreshold);
+            this.groupBox2.Controls.Add(this.labelThresholdMin);
             this.groupBox2.Controls.Add(this.numThresholdMax);
-            this.groupBox2.Controls.Add(this.labelColormap);
+            this.groupBox2.Controls.Add(this.labelThresholdMax);
             this.groupBox2.Controls.Add(this.numThresholdMin);
             this.groupBox2.Location = new System.Drawing.Point(110, 189);
             this.groupBox2.Margin = new System.Windows.Forms.Padding(4, 3, 4, 3);
@@ -744,7 +744,7 @@ namespace telmeren.Drawing.ColorScaleEditor
             this.Controls.Add(this.groupBox3);
             this.Controls.Add(this.groupBox2);
             this.Controls.Add(this.groupBox1);
-            this.Controls.Add(this.button1);
+            this.Controls.Add(this.buttonSet);
             this.Controls.Add(this.colorScaleControl);
             this.Controls.Add(this.colorPaletteList1);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
@@ -774,11 +774,6 @@ namespace telmeren.Drawing.ColorScaleEditor
 		}
 
 		private bool IsEqualToName(ColorScale p)
-		{
-			return p.Name.ToUpper() == textBoxNewName.Text.ToUpper();
-		}
-
-		private bool IsEqualToName1(ColorScale p)
 		{
 			return p.Name.ToUpper() == textBoxNewName.Text.ToUpper();
 		}
