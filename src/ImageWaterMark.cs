@@ -8,31 +8,31 @@ namespace telmeren.Drawing
         public static void Overlay(Image img, Image watermark)
         {
             int percent = 75;
-            float ws;
+            float aspectRatio;
             using Graphics g = Graphics.FromImage(img);
-            int nh, nw;
+            int newHeight, newWidth;
 
-            ws = (float)watermark.Width / (float)watermark.Height;
+            aspectRatio = (float)watermark.Width / watermark.Height;
 
-            float ws2 = (float)img.Width / watermark.Width;
-            float ws3 = (float)img.Height / watermark.Height;
+            float widthRatio = (float)img.Width / watermark.Width;
+            float heightRatio = (float)img.Height / watermark.Height;
 
             // Which one is smaller
-            var scatter = 7f;
+            var divisor = 7f;
             // Comparing the per-axis ratios picks the dimension that gets scaled to a seventh of
             // the image; the other follows from the watermark's aspect ratio.
-            if (ws2 > ws3)
+            if (widthRatio > heightRatio)
             {
-                nh = (int)(img.Height / scatter);
-                nw = (int)(nh * ws);
+                newHeight = (int)(img.Height / divisor);
+                newWidth = (int)(newHeight * aspectRatio);
             }
             else
             {
-                nw = (int)(img.Width / scatter);
-                nh = (int)(nw / ws);
+                newWidth = (int)(img.Width / divisor);
+                newHeight = (int)(newWidth / aspectRatio);
             }
 
-            Size newSize = new Size(nw, nh);
+            Size newSize = new Size(newWidth, newHeight);
             float[][] matrixItems = {
                new float[] {1, 0, 0, 0, 0},
                new float[] {0, 1, 0, 0, 0},

@@ -10,7 +10,7 @@ namespace telmeren.Drawing
     {
         private System.Drawing.Bitmap _bitmap = null;
 
-        private int _bitmapWidth;
+        private int _bytesPerRow;
         private System.Drawing.Imaging.BitmapData _bitmapData = null;
         private unsafe Byte* _pBase = null;
 
@@ -63,12 +63,12 @@ namespace telmeren.Drawing
             // This is rounded up to be a multiple of 4
             // bytes, since a scan line in an image must always be a multiple of 4 bytes
             // in length. 
-            _bitmapWidth = (int)boundsF.Width * sizeof(PixelData);
+            _bytesPerRow = (int)boundsF.Width * sizeof(PixelData);
             // Rows are padded to a multiple of 4 bytes, e.g. 15 bytes becomes 16. PixelAt uses
             // this as the row length.
-            if (_bitmapWidth % 4 != 0)
+            if (_bytesPerRow % 4 != 0)
             {
-                _bitmapWidth = 4 * (_bitmapWidth / 4 + 1);
+                _bytesPerRow = 4 * (_bytesPerRow / 4 + 1);
             }
 
             // ReadWrite lets SetPixel's writes reach the bitmap when UnlockBits is called.
@@ -89,9 +89,7 @@ namespace telmeren.Drawing
         public PixelData GetPixel(int x, int y)
         {
             // Returns a copy; changing it does not touch the bitmap.
-            PixelData returnValue = *PixelAt(x, y);
-
-            return returnValue;
+            return *PixelAt(x, y);
         }
 
         /// <summary>
@@ -122,7 +120,7 @@ namespace telmeren.Drawing
         {
             // Coordinates are not checked, so callers keep 0 ≤ x < width and 0 ≤ y < height. E.g.
             // x 2, y 1, row 16 bytes gives an offset of 16 plus two pixel sizes.
-            return (PixelData*)(_pBase + y * _bitmapWidth + x * sizeof(PixelData));
+            return (PixelData*)(_pBase + y * _bytesPerRow + x * sizeof(PixelData));
         }
         #endregion
     }
