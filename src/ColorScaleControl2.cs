@@ -265,7 +265,7 @@ namespace telmeren.Drawing
     /// The new stop takes the colour the scale already shows at that point, so the gradient looks
     /// unchanged. Clicks outside MinValue..MaxValue add nothing.
     /// </summary>
-    private void ColorScaleControl_MouseDoubleClick(object sender, MouseEventArgs e) {
+    private void ColorScaleControl2_MouseDoubleClick(object sender, MouseEventArgs e) {
       SetSelectedPair(null);
       double value = ConvertPositionInPixelsToValue(e.Y);
       if ((value > _colorScale.MaxValue) || (value < _colorScale.MinValue)) {
@@ -279,7 +279,7 @@ namespace telmeren.Drawing
       OnSelectedIndexChanged();
     }
 
-    private void ColorScaleControl_KeyDown(object sender, KeyEventArgs e) {
+    private void ColorScaleControl2_KeyDown(object sender, KeyEventArgs e) {
       if ((GetSelectedPair() != null) && (e.KeyCode == Keys.Delete)) {
         // The end stops cannot be deleted, so the scale always keeps its first and last stop.
         if (_selectedPair == _colorScale.ColorMap.ColorValueList[0])
@@ -351,8 +351,8 @@ namespace telmeren.Drawing
       this.Margin = new System.Windows.Forms.Padding(10);
       this.Name = "ColorScaleControl2";
       this.Size = new System.Drawing.Size(53, 347);
-      this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.ColorScaleControl_KeyDown);
-      this.MouseDoubleClick += new System.Windows.Forms.MouseEventHandler(this.ColorScaleControl_MouseDoubleClick);
+      this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.ColorScaleControl2_KeyDown);
+      this.MouseDoubleClick += new System.Windows.Forms.MouseEventHandler(this.ColorScaleControl2_MouseDoubleClick);
       this.ResumeLayout(false);
 
     }
