@@ -275,8 +275,7 @@ namespace telmeren.Drawing
       var cvp = new ColorValuePair(color, _colorScale.GetColorValueListValueFromYValue(value));
       GetColorScale().ColorMap.Add(cvp);
       Render();
-      _selectedPair = cvp;
-      OnSelectedIndexChanged();
+      SetSelectedPair(cvp);
     }
 
     private void ColorScaleControl2_KeyDown(object sender, KeyEventArgs e) {
